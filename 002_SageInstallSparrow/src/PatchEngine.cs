@@ -273,6 +273,14 @@ namespace Sage.Install.Sparrow
 					ex = ex.InnerException;
 				}
 
+				// A failure from the backups on rolls back what this run changed.
+				status = UPDATE_STATUS.update_failed;
+				if (currentStage >= PATCH_STAGE.BACKINGUP_FILES)
+				{
+					currentStage = PATCH_STAGE.ROLLING_BACK;
+					try { RollBack(); } catch { /* RollBack logs its own failure */ }
+				}
+
 				// Write the Logs to the Temp Log Location
 				logger.GetNewXMLLogName(patch, StrMan.ExpVar(patch.PatchBackupFolder + "\\..\\"));
 				logger.WriteXML(patch, StrMan.ExpVar(patch.PatchBackupFolder + "\\..\\" + "TempLog.xml"));
@@ -593,7 +601,7 @@ namespace Sage.Install.Sparrow
 		private bool ShowWelcomeMessage()
 		{
 			if (DialogResult.OK == logger.AddLogEntry(
-				String.Format(Messages.WELCOME_MESSAGE, this.patch.Name),
+				String.Format(Messages.WELCOME_MESSAGE, this.patch.Name, this.patch.AppliesTo),
 				ENTRY_TYPE.STANDARD_MESSAGE,
 				String.Format(Messages.READY_TO_INSTALL, this.patch.Name),
 				MessageBoxButtons.OKCancel,
@@ -1791,7 +1799,7 @@ namespace Sage.Install.Sparrow
 		{
 			try
 			{
-				Publish p = new Publish();
+				Publish p = null; // made at the first GAC file: Mono has no Publish, so its constructor throws
 
 				foreach (Product product in this.patch.Products)
 				{
@@ -1809,7 +1817,7 @@ namespace Sage.Install.Sparrow
 									String.Format(Resources.Progress.ACTION_INSTALLING_GAC_FILE, pf.Target()));
 
 								logger.AddLogEntry("Installing file in GAC: " + pf.Target(), ENTRY_TYPE.STANDARD_MESSAGE);
-								p.GacInstall(StrMan.ExpVar(pf.Target()));
+								(p ?? (p = new Publish())).GacInstall(StrMan.ExpVar(pf.Target()));
 							}
 						} // end foreach(PatchFile pf)
 					} // end if(Product.Found)

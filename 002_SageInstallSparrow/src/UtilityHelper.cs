@@ -79,4 +79,46 @@ namespace Sage.Install.Sparrow
       do_nothing = 7,
     }
   }
+
+  namespace CoreObjects
+  {
+    /// <summary>
+    /// Which message boxes and input dialogs a run may show.
+    /// </summary>
+    public enum DIALOG_MODE
+    {
+      show_all_dialogs = 0,
+      suppress_all_dialogs = 1,
+      suppress_all_user_input_dialogs = 2
+    }
+
+    /// <summary>
+    /// The member names are used in the paths of country-specific source files.
+    /// </summary>
+    public enum COUNTRY_CODE
+    {
+      en_us = 0,
+      en_aus = 1,
+      en_can = 2
+    }
+
+    /// <summary>
+    /// One bit per finding of the requirements check, so findings can be combined.
+    /// </summary>
+    [Flags]
+    public enum CLIENT_MACHINE_STATE
+    {
+      is_undefined = 0,
+      machine_invalid_configuration = 1,
+      pm_product_version_failure = 2,
+      file_is_missing = 4,
+      file_is_up_to_date = 8,
+      file_is_not_up_to_date = 16,
+      file_is_too_old = 32,
+      file_is_too_new = 64,
+      file_meets_min_ver = 128,
+      file_meets_max_ver = 256,
+      file_meets_ver_requirement = 512
+    }
+  }
 }

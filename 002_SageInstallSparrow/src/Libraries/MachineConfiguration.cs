@@ -22,7 +22,7 @@ namespace Sage.Install.Sparrow.Libraries
             // false, but flags set before the throw keep their true value.
             try
             {
-                SparrowSDK.Libraries.tsRegistryAnalyzer regAnalyzer = new SparrowSDK.Libraries.tsRegistryAnalyzer();
+                tsRegistryAnalyzer regAnalyzer = new tsRegistryAnalyzer();
                 // The three accounting checks are independent, so more than one accounting flag
                 // can end up true.
                 if ((regAnalyzer.IsAccountingInstalled) &&
