@@ -39,9 +39,11 @@ namespace PatchEngineTests
         }
 
         [Fact]
-        public void AnUpdateThatSucceedsDeploysBacksUpAndRecordsEverything()
+        public void AnUpdateThatSucceedsDeploysBacksUpRecordsEverythingAndLaunchesItsActions()
         {
-            using (Machine m = Installation())
+            const string launch = "<ExternalActions><ExternalAction Name='Note' ActionType='LAUNCH_EXE' File='/bin/sh' " +
+                                  "Flags='-c &quot;echo done &gt; launched.txt&quot;' Wait='true' /></ExternalActions>";
+            using (Machine m = Installation(more: launch))
             {
                 m.Write("patch/Backups/doc/readme.txt", "earliest");
 
@@ -69,6 +71,7 @@ namespace PatchEngineTests
                 Assert.Contains("PatchLog.xsl", log);
                 Assert.Contains("STAGE STARTED: LAUNCHING_EXTERNAL_ACTIONS", log);
                 Assert.False(m.Exists("patch/TempLog.xml"));
+                Assert.Equal("done\n", m.Read("app/launched.txt"));
             }
         }
     }
