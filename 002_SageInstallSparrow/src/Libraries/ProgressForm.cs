@@ -115,7 +115,7 @@ namespace Sage.Install.Sparrow.Libraries
             txtMainMessage.Text = mainMessage;
             pbProgress.Value = 0;
             pbProgress.Maximum = steps < 0 ? 0 : steps;
-            Refresh();
+            Repaint();
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace Sage.Install.Sparrow.Libraries
             {
                 pbProgress.Value++;
             }
-            Refresh();
+            Repaint();
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Sage.Install.Sparrow.Libraries
         {
             txtStage.Text = stage;
             txtAction.Text = action;
-            Refresh();
+            Repaint();
         }
 
         /// <summary>
@@ -161,7 +161,16 @@ namespace Sage.Install.Sparrow.Libraries
             {
                 pbProgress.Value--;
             }
+            Repaint();
+        }
+
+        /// <summary>
+        /// Paints the change at once: PatchEngine runs no message loop while it works.
+        /// </summary>
+        private void Repaint()
+        {
             Refresh();
+            Application.DoEvents();
         }
     }
 }
