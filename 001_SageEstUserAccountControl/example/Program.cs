@@ -11,11 +11,9 @@ namespace ContractExample
     /// </summary>
     internal static class Program
     {
-        private static void Main(string[] args)
+        private static void Main()
         {
-            Assembly contracts = args.Length > 0
-                ? Assembly.LoadFrom(args[0])
-                : Assembly.Load("Sage.EstUserAccountControl");
+            Assembly contracts = Assembly.Load("Sage.EstUserAccountControl");
 
             foreach (Type type in contracts.GetTypes().Where(t => t.IsInterface && IsComVisible(t)).OrderBy(t => t.FullName))
             {

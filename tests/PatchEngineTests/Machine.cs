@@ -138,7 +138,6 @@ namespace PatchEngineTests
 
         public void Dispose()
         {
-            if (Environment.GetEnvironmentVariable("PE_KEEP") != null) return;
             try { Directory.Delete(Root, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
 

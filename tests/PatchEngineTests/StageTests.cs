@@ -10,7 +10,7 @@ namespace PatchEngineTests
     /// </summary>
     public class StageTests
     {
-        private static string File(string name, string attributes)
+        private static string DocFile(string name, string attributes)
         {
             return "<PatchFile SourceType='LOCAL' SourceFolder='{root}\\source\\doc' SourceFile='" + name + "' TargetFolder='{root}\\install\\doc' " +
                    "TargetFile='" + name + "' " + attributes + " />";
@@ -49,10 +49,10 @@ namespace PatchEngineTests
             string files =
                 "<PatchFile SourceType='LOCAL' SourceFolder='{root}\\source\\bin' SourceFile='Helper.dll' TargetFolder='{root}\\install\\bin' " +
                 "TargetFile='Helper.dll' MinVersion='1.0.0.0' MaxVersion='2.5.0.0' />" +
-                File("optional.txt", "DeployOnlyIfFound='true'") +
-                File("server.txt", "AppliesToConfigurations='ACC_SERVER'") +
-                File("forms.txt", "IsCountrySpecific='true'") +
-                File("user.scr", "");
+                DocFile("optional.txt", "DeployOnlyIfFound='true'") +
+                DocFile("server.txt", "AppliesToConfigurations='ACC_SERVER'") +
+                DocFile("forms.txt", "IsCountrySpecific='true'") +
+                DocFile("user.scr", "");
             using (Machine m = UpdateTests.Installation(files: files))
             {
                 m.Versioned("install/bin/Helper.dll", false);
@@ -69,7 +69,7 @@ namespace PatchEngineTests
                 Assert.Equal(0, m.Run("/S:AD"));
 
                 Assert.Equal("new", m.Read("install/doc/readme.txt"));
-                Assert.Equal(System.IO.File.ReadAllBytes(m.PathOf("app/PatchEngine.exe")), System.IO.File.ReadAllBytes(m.PathOf("install/bin/Helper.dll")));
+                Assert.Equal(File.ReadAllBytes(m.PathOf("app/PatchEngine.exe")), File.ReadAllBytes(m.PathOf("install/bin/Helper.dll")));
                 Assert.False(m.Exists("install/doc/optional.txt"));
                 Assert.False(m.Exists("install/doc/server.txt"));
                 Assert.Equal("canadian forms", m.Read("install/doc/forms.txt"));
@@ -109,7 +109,7 @@ namespace PatchEngineTests
         {
             const string more = "<Services><Service Name='ToolSvc' Stop='true' Restart='true' UnInstall='true' ReInstall='true' " +
                                 "BinaryPath='{root}\\install\\bin\\Tool.dll' /></Services>";
-            using (Machine m = UpdateTests.Installation(files: File("com.dll", "ComRegister='true'"), more: more))
+            using (Machine m = UpdateTests.Installation(files: DocFile("com.dll", "ComRegister='true'"), more: more))
             {
                 m.Write("source/doc/com.dll", "com");
                 m.Write("services/ToolSvc.service", "binPath=old\nstate=RUNNING\n");
@@ -132,7 +132,7 @@ namespace PatchEngineTests
             {
                 Assert.Equal(0, m.Run("/S:AD"));
 
-                Assert.Equal(System.IO.File.ReadAllBytes(m.PathOf("app/PatchEngine.exe")), System.IO.File.ReadAllBytes(m.PathOf("install/bin/Tool.dll")));
+                Assert.Equal(File.ReadAllBytes(m.PathOf("app/PatchEngine.exe")), File.ReadAllBytes(m.PathOf("install/bin/Tool.dll")));
                 Assert.Equal("old", m.Read("install/doc/readme.txt"));
                 Assert.Equal(UpdateTests.ProductManifest, m.Read("pm/ProductManifest.xml"));
                 Assert.True(m.Exists("patch/TempLog.xml"));

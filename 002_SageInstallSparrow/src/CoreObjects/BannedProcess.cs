@@ -25,15 +25,10 @@ namespace Sage.Install.Sparrow.CoreObjects
         /// </summary>
         public bool IsRunning()
         {
-            string name = Name ?? "";
+            string name = Name;
             if (name.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
             {
                 name = name.Substring(0, name.Length - 4);
-            }
-
-            if (name == "")
-            {
-                return false;
             }
 
             Process[] processes = Process.GetProcessesByName(name);

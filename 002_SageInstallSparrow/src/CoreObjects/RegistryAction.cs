@@ -45,14 +45,14 @@ namespace Sage.Install.Sparrow.CoreObjects
                 case REGISTRY_ACTION.create_value:
                     using (RegistryKey key = root.CreateSubKey(SubKey))
                     {
-                        key.SetValue(ValueName ?? "", ValueData ?? "");
+                        key.SetValue(ValueName, ValueData);
                     }
                     break;
 
                 case REGISTRY_ACTION.set_data:
                     using (RegistryKey key = OpenExistingKey(root, true))
                     {
-                        key.SetValue(ValueName ?? "", ValueData ?? "");
+                        key.SetValue(ValueName, ValueData);
                     }
                     break;
 
@@ -61,7 +61,7 @@ namespace Sage.Install.Sparrow.CoreObjects
                     {
                         if (key != null)
                         {
-                            key.DeleteValue(ValueName ?? "", false);
+                            key.DeleteValue(ValueName, false);
                         }
                     }
                     break;
@@ -69,7 +69,7 @@ namespace Sage.Install.Sparrow.CoreObjects
                 case REGISTRY_ACTION.get_data:
                     using (RegistryKey key = OpenExistingKey(root, false))
                     {
-                        object value = key.GetValue(ValueName ?? "");
+                        object value = key.GetValue(ValueName);
                         if (value == null)
                         {
                             throw new ApplicationException("Registry value not found: " + BaseKey + "\\" + SubKey + "\\" + ValueName);
@@ -92,7 +92,7 @@ namespace Sage.Install.Sparrow.CoreObjects
 
         private RegistryKey GetBaseKey()
         {
-            switch ((BaseKey ?? "").ToUpperInvariant())
+            switch (BaseKey.ToUpperInvariant())
             {
                 case "HKEY_LOCAL_MACHINE":
                     return Registry.LocalMachine;

@@ -84,7 +84,7 @@ namespace Sage.Install.Sparrow.CoreObjects
         /// </summary>
         public void Install()
         {
-            string path = StrMan.ExpVar(BinaryPath ?? "");
+            string path = StrMan.ExpVar(BinaryPath);
             RunScOrThrow("create \"" + Name + "\" binPath= \"" + path + "\"");
             HasBeenReInstalled = true;
         }

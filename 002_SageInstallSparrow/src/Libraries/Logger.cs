@@ -25,9 +25,6 @@ namespace Sage.Install.Sparrow.Libraries
             public string Caption;
         }
 
-        // Used for file names when no patch is loaded yet.
-        private const string DEFAULT_LOG_NAME = "Update";
-
         private readonly List<LogEntry> entries = new List<LogEntry>();
 
         public DIALOG_MODE DialogMode { get; set; }
@@ -92,7 +89,7 @@ namespace Sage.Install.Sparrow.Libraries
             string dir = NormalizePath(folder);
             Directory.CreateDirectory(dir);
 
-            string name = LogName(patch);
+            string name = patch.Name;
             int i = 1;
             string path = Path.Combine(dir, name + " Log " + i + ".xml");
             while (File.Exists(path))
@@ -121,7 +118,7 @@ namespace Sage.Install.Sparrow.Libraries
                 writer.WriteStartDocument();
                 writer.WriteProcessingInstruction("xml-stylesheet", "type=\"text/xsl\" href=\"PatchLog.xsl\"");
                 writer.WriteStartElement("PatchLog");
-                writer.WriteAttributeString("Name", LogName(patch));
+                writer.WriteAttributeString("Name", patch.Name);
 
                 foreach (LogEntry entry in entries)
                 {
@@ -141,20 +138,11 @@ namespace Sage.Install.Sparrow.Libraries
         private void Log(string text, ENTRY_TYPE type, string caption)
         {
             LogEntry entry = new LogEntry();
-            entry.Text = text ?? "";
+            entry.Text = text;
             entry.Type = type;
             entry.Time = DateTime.Now;
-            entry.Caption = caption ?? "";
+            entry.Caption = caption;
             entries.Add(entry);
-        }
-
-        private static string LogName(Patch patch)
-        {
-            if (patch == null || String.IsNullOrEmpty(patch.Name))
-            {
-                return DEFAULT_LOG_NAME;
-            }
-            return patch.Name;
         }
 
         /// <summary>

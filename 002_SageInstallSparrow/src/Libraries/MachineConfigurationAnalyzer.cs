@@ -19,7 +19,7 @@ namespace Sage.Install.Sparrow.Libraries
 
         public MachineConfigurationAnalyzer(string appliesToConfigurations)
         {
-            AppliesToConfigurations = appliesToConfigurations ?? "";
+            AppliesToConfigurations = appliesToConfigurations;
             machine = new MachineConfiguration();
         }
 
@@ -34,7 +34,7 @@ namespace Sage.Install.Sparrow.Libraries
         /// </summary>
         public bool IsMachineInAValidConfiguration(string configurations)
         {
-            if (configurations == null || configurations.Trim() == "")
+            if (configurations.Trim() == "")
             {
                 return true;
             }

@@ -114,7 +114,7 @@ namespace Sage.Install.Sparrow.Libraries
             Text = caption;
             txtMainMessage.Text = mainMessage;
             pbProgress.Value = 0;
-            pbProgress.Maximum = steps < 0 ? 0 : steps;
+            pbProgress.Maximum = steps;
             Repaint();
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 namespace Sage.Install.Sparrow.Libraries
 {
@@ -18,7 +19,7 @@ namespace Sage.Install.Sparrow.Libraries
             using (Process process = new Process())
             {
                 process.StartInfo.FileName = file;
-                process.StartInfo.Arguments = flags ?? "";
+                process.StartInfo.Arguments = flags;
                 process.StartInfo.UseShellExecute = false;
 
                 try
@@ -67,42 +68,8 @@ namespace Sage.Install.Sparrow.Libraries
         /// </summary>
         public static bool DoFilesMatch(string fileA, string fileB)
         {
-            if (new FileInfo(fileA).Length != new FileInfo(fileB).Length)
-            {
-                return false;
-            }
-
-            using (FileStream streamA = File.OpenRead(fileA))
-            using (FileStream streamB = File.OpenRead(fileB))
-            {
-                byte[] bufferA = new byte[65536];
-                byte[] bufferB = new byte[65536];
-                int read;
-                while ((read = streamA.Read(bufferA, 0, bufferA.Length)) > 0)
-                {
-                    // Fill the same count from B; the lengths are equal, so B has them.
-                    int readB = 0;
-                    while (readB < read)
-                    {
-                        int n = streamB.Read(bufferB, readB, read - readB);
-                        if (n == 0)
-                        {
-                            return false;
-                        }
-                        readB += n;
-                    }
-
-                    for (int i = 0; i < read; i++)
-                    {
-                        if (bufferA[i] != bufferB[i])
-                        {
-                            return false;
-                        }
-                    }
-                }
-            }
-
-            return true;
+            return new FileInfo(fileA).Length == new FileInfo(fileB).Length &&
+                   File.ReadAllBytes(fileA).SequenceEqual(File.ReadAllBytes(fileB));
         }
 
         /// <summary>

@@ -50,7 +50,7 @@ namespace Sage.Install.Sparrow.Libraries
             string value;
             if (variables.TryGetValue(name, out value))
             {
-                return value ?? "";
+                return value;
             }
 
             if (String.Equals(name, EXECUTING_ASSEMBLY_PATH, StringComparison.OrdinalIgnoreCase))
