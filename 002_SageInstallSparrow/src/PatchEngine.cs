@@ -278,7 +278,14 @@ namespace Sage.Install.Sparrow
 				if (currentStage >= PATCH_STAGE.BACKINGUP_FILES)
 				{
 					currentStage = PATCH_STAGE.ROLLING_BACK;
-					try { RollBack(); } catch { /* RollBack logs its own failure */ }
+					try
+					{
+						RollBack();
+					}
+					catch
+					{
+						// RollBack logs its own failure
+					}
 				}
 
 				// Write the Logs to the Temp Log Location
@@ -1799,7 +1806,7 @@ namespace Sage.Install.Sparrow
 		{
 			try
 			{
-				Publish p = null; // made at the first GAC file: Mono has no Publish, so its constructor throws
+				Publish p = null;
 
 				foreach (Product product in this.patch.Products)
 				{
@@ -1817,7 +1824,11 @@ namespace Sage.Install.Sparrow
 									String.Format(Resources.Progress.ACTION_INSTALLING_GAC_FILE, pf.Target()));
 
 								logger.AddLogEntry("Installing file in GAC: " + pf.Target(), ENTRY_TYPE.STANDARD_MESSAGE);
-								(p ?? (p = new Publish())).GacInstall(StrMan.ExpVar(pf.Target()));
+								if (p == null)
+								{
+									p = new Publish();
+								}
+								p.GacInstall(StrMan.ExpVar(pf.Target()));
 							}
 						} // end foreach(PatchFile pf)
 					} // end if(Product.Found)
@@ -1835,7 +1846,7 @@ namespace Sage.Install.Sparrow
 		{
 			try
 			{
-				Publish p = new Publish();
+				Publish p = null;
 				foreach (Product product in this.patch.Products)
 				{
 					if (product.Found)
@@ -1852,6 +1863,10 @@ namespace Sage.Install.Sparrow
 									String.Format(Resources.Progress.ACTION_REGISTERING_ASSEMBLY_FILE, pf.Target()));
 
 								logger.AddLogEntry("Registering .NET Assembly: " + pf.Target(), ENTRY_TYPE.STANDARD_MESSAGE);
+								if (p == null)
+								{
+									p = new Publish();
+								}
 
 								// Register Assemblies can throw an exception here if the assembly is already registered but 
 								// we're ignoring that here
@@ -2191,7 +2206,10 @@ namespace Sage.Install.Sparrow
 							string backupFile = Path.Combine(Path.Combine(source, pf.BackupFolder), pf.TargetFile);
 							string destination = StrMan.ExpVar(pf.TargetFolder);
 
-							StdLib.CopyFile(backupFile, destination);
+							if (File.Exists(backupFile))
+							{
+								StdLib.CopyFile(backupFile, destination);
+							}
 						}
 						else
 						{

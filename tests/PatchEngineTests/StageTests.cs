@@ -127,10 +127,21 @@ namespace PatchEngineTests
         [Fact]
         public void AFailureAfterDeploymentRollsBackFilesAndProductManifest()
         {
-            const string more = "<ExternalActions><ExternalAction Name='Convert' ActionType='LAUNCH_EXE' File='{root}\\missing-program' Wait='true' /></ExternalActions>";
-            using (Machine m = UpdateTests.Installation(more: more))
+            const string more = "<Services><Service Name='ToolSvc' Stop='true' Restart='true' UnInstall='true' ReInstall='true' " +
+                                "BinaryPath='{root}\\install\\bin\\Tool.dll' /></Services>" +
+                                "<ExternalActions><ExternalAction Name='Convert' ActionType='LAUNCH_EXE' File='{root}\\missing-program' Wait='true' /></ExternalActions>";
+            string files = DocFile("style.xsl", "") + DocFile("user.scr", "BackupFolder='doc' Backup='true'");
+            using (Machine m = UpdateTests.Installation(files: files, more: more))
             {
+                m.Write("source/doc/style.xsl", "style");
+                m.Write("install/doc/user.scr", "Layout=old", 2);
+                m.Write("source/doc/user.scr", "Layout=new");
+                m.Write("services/ToolSvc.service", "binPath=old\nstate=RUNNING\n");
+
                 Assert.Equal(0, m.Run("/S:AD"));
+
+                Assert.Equal("Layout=old", m.Read("install/doc/user.scr"));
+                Assert.Contains("state=RUNNING", m.Read("services/ToolSvc.service"));
 
                 Assert.Equal(File.ReadAllBytes(m.PathOf("app/PatchEngine.exe")), File.ReadAllBytes(m.PathOf("install/bin/Tool.dll")));
                 Assert.Equal("old", m.Read("install/doc/readme.txt"));

@@ -70,6 +70,7 @@ namespace PatchEngineTests
                 string log = m.Log("patch");
                 Assert.Contains("PatchLog.xsl", log);
                 Assert.Contains("STAGE STARTED: LAUNCHING_EXTERNAL_ACTIONS", log);
+                Assert.DoesNotContain("FATAL_ERROR", log);
                 Assert.False(m.Exists("patch/TempLog.xml"));
                 Assert.Equal("done\n", m.Read("app/launched.txt"));
             }

@@ -140,8 +140,6 @@ namespace Sage.Install.Sparrow.CoreObjects
             product.Name = e.GetAttribute("Name");
             product.KeyFile = e.GetAttribute("KeyFile");
             product.ProductManifestVersion = e.GetAttribute("ProductManifestVersion");
-            product.Found = ReadBool(e, "Found");
-            product.Version = e.GetAttribute("Version");
 
             foreach (XmlElement f in e.SelectNodes("Files/PatchFile"))
             {
@@ -166,9 +164,6 @@ namespace Sage.Install.Sparrow.CoreObjects
                 pf.ComRegister = ReadBool(f, "ComRegister");
                 pf.GACInstall = ReadBool(f, "GACInstall");
                 pf.RegisterAssembly = ReadBool(f, "RegisterAssembly");
-                pf.SourceVersion = f.GetAttribute("SourceVersion");
-                pf.TargetVersion = f.GetAttribute("TargetVersion");
-                pf.Deployed = ReadBool(f, "Deployed");
                 product.Files.Add(pf);
             }
 
