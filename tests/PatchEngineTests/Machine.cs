@@ -28,9 +28,7 @@ namespace PatchEngineTests
             _registry = Dir("registry");
             string bin = Bin();
             File.Copy(Path.Combine(bin, "PatchEngine.exe"), Path.Combine(App, "PatchEngine.exe"));
-            string updater = Path.Combine(bin, "DictionaryUpdater.dll");
-            if (!File.Exists(updater)) updater = Path.Combine(Repo, "002_SageInstallSparrow/obj/DictionaryUpdater.dll");
-            File.Copy(updater, Path.Combine(App, "DictionaryUpdater.dll"));
+            File.Copy(Path.Combine(bin, "DictionaryUpdater.dll"), Path.Combine(App, "DictionaryUpdater.dll"));
         }
 
         /// <summary>A folder under the machine's root, created.</summary>

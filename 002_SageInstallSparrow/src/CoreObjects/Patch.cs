@@ -7,7 +7,8 @@ namespace Sage.Install.Sparrow.CoreObjects
 {
     /// <summary>
     /// The patch manifest: what the patch is, which products it updates and how.
-    /// Read from and written to PatchManifest.xml, one element per class and one attribute per member.
+    /// Read from and written to PatchManifest.xml, one element per class and one attribute per member;
+    /// the state a run sets is only written.
     /// </summary>
     public class Patch
     {
