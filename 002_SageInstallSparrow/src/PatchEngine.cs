@@ -288,9 +288,12 @@ namespace Sage.Install.Sparrow
 					}
 				}
 
-				// Write the Logs to the Temp Log Location
-				logger.GetNewXMLLogName(patch, StrMan.ExpVar(patch.PatchBackupFolder + "\\..\\"));
-				logger.WriteXML(patch, StrMan.ExpVar(patch.PatchBackupFolder + "\\..\\" + "TempLog.xml"));
+				// Write the Logs to the Temp Log Location, once the manifest is loaded
+				if (patch != null)
+				{
+					logger.GetNewXMLLogName(patch, StrMan.ExpVar(patch.PatchBackupFolder + "\\..\\"));
+					logger.WriteXML(patch, StrMan.ExpVar(patch.PatchBackupFolder + "\\..\\" + "TempLog.xml"));
+				}
 
 			} // end catch(Exception ex)
 
@@ -902,6 +905,7 @@ namespace Sage.Install.Sparrow
 						frmBannedProcesses bannedProcesses = new frmBannedProcesses(patch);
 						logger.AddLogEntry("Displaying the Banned Processes Dialog", ENTRY_TYPE.STANDARD_MESSAGE);
 						rslt = bannedProcesses.ShowDialog();
+						bannedProcesses.Dispose();
 						logger.AddLogEntry("Dialog result = " + rslt.ToString(), ENTRY_TYPE.STANDARD_MESSAGE);
 
 						// Branch Based On Dialog Result
@@ -1139,11 +1143,6 @@ namespace Sage.Install.Sparrow
 											testVar |= CLIENT_MACHINE_STATE.file_meets_ver_requirement;
 										}
 
-										// After Evaluating File Testing Variable Maintain State For Display Modes and Cancellation
-										// File Requirements Evaluation Verified Minimum Version Requirements
-										currentState |= testVar;
-
-
 									} // end if
 									else
 									{
@@ -1203,6 +1202,10 @@ namespace Sage.Install.Sparrow
 										} // end if(File.Exists(source) && File.Exists(mytarget) )
 
 									} // end else !File.Exists(mytarget) || !File.Exists(mysource)
+
+									// After Evaluating File Testing Variable Maintain State For Display Modes and Cancellation
+									// File Requirements Evaluation Verified Minimum Version Requirements
+									currentState |= testVar;
 								} // foreach product.File 
 							} // if(product.Found)
 						} // foreach product
@@ -1244,11 +1247,13 @@ namespace Sage.Install.Sparrow
 				}
 				else if ((currentState & CLIENT_MACHINE_STATE.file_is_too_new) == CLIENT_MACHINE_STATE.file_is_too_new)
 				{
+					rslt = UPDATE_STATUS.requirements_failed;
 					logger.AddLogEntry("At least one file is too new for this update to be applied.", ENTRY_TYPE.GENERAL_ERROR);
 					logger.AddLogEntry(String.Format(Errors.ERROR_MACHINE_TOO_NEW, this.patch.AppliesTo), ENTRY_TYPE.GENERAL_ERROR, Messages.PATCH_WILL_NOT_BE_APPLIED);
 				}
 				else if ((currentState & CLIENT_MACHINE_STATE.file_is_missing) == CLIENT_MACHINE_STATE.file_is_missing)
 				{
+					rslt = UPDATE_STATUS.requirements_failed;
 					logger.AddLogEntry("At least one file required for this update to be applied does not exist on the machine.", ENTRY_TYPE.GENERAL_ERROR);
 					logger.AddLogEntry(String.Format(Errors.ERROR_MISSING_FILES, this.patch.AppliesTo), ENTRY_TYPE.GENERAL_ERROR, Messages.PATCH_WILL_NOT_BE_APPLIED);
 				}
@@ -1557,6 +1562,8 @@ namespace Sage.Install.Sparrow
 								// Local sources use a country subfolder instead. For example,
 								// "…\Bin\en_can\a.dll".
 								source = StrMan.ExpVar(pf.SourceFolder) + @"\" + this.CountryCode.ToString() + @"\" + pf.SourceFile;
+								if (!System.IO.File.Exists(source))
+									source = StrMan.ExpVar(pf.Source());
 							}
 
 							StdLib.CopyFile(source, backupDir);
@@ -1673,6 +1680,8 @@ namespace Sage.Install.Sparrow
 										else
 										{
 											source = StrMan.ExpVar(pf.SourceFolder) + @"\" + this.CountryCode.ToString() + @"\" + pf.SourceFile;
+											if (!System.IO.File.Exists(source))
+												source = StrMan.ExpVar(pf.Source());
 											srcTime = System.IO.File.GetLastWriteTime(StrMan.ExpVar(source));
 										}
 										trgTime = System.IO.File.GetLastWriteTime(StrMan.ExpVar(pf.Target()));
@@ -1698,12 +1707,11 @@ namespace Sage.Install.Sparrow
 										{
 											source = pf.SourceFolder + "." + this.CountryCode.ToString() + "." + pf.SourceFile;
 										}
-										// The overwrite flag is the inverse of DeployOnlyIfFound,
-										// so files that may be newly created are always written
-										// over any existing copy.
+										// Any existing copy is written over; DeployOnlyIfFound
+										// was already checked above.
 										EmbeddedResourceDeployer.DeployFile(source,
 											StrMan.ExpVar(pf.Target()),
-											!pf.DeployOnlyIfFound);
+											true);
 
 										// Indicate Success!
 										pf.Deployed = true;
@@ -1788,6 +1796,7 @@ namespace Sage.Install.Sparrow
 								proc.StartInfo.RedirectStandardOutput = true;
 								proc.Start();
 								proc.WaitForExit();
+								proc.Dispose();
 								logger.AddLogEntry("Registering COM file: " + pf.Target(), ENTRY_TYPE.STANDARD_MESSAGE);
 							}
 						} // end foreach(PatchFile pf)

@@ -48,6 +48,21 @@ namespace PatchEngineTests
         }
 
         [Fact]
+        public void ATargetNewerThanItsRuleLessUpdateFileFailsTheRequirements()
+        {
+            using (Machine m = UpdateTests.Installation())
+            {
+                m.Write("install/doc/readme.txt", "old");
+                m.Write("source/doc/readme.txt", "new", 2);
+
+                m.Run("/S:AD");
+
+                AssertNothingDeployed(m);
+                Assert.Contains("At least one file is too new", m.Log("patch"));
+            }
+        }
+
+        [Fact]
         public void AProductManifestVersionWithoutTheRequiredSubstringFailsTheRequirements()
         {
             using (Machine m = UpdateTests.Installation(patch: "PMProductVersionsMustContain='12.'"))

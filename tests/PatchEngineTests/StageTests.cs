@@ -52,6 +52,9 @@ namespace PatchEngineTests
                 DocFile("optional.txt", "DeployOnlyIfFound='true'") +
                 DocFile("server.txt", "AppliesToConfigurations='ACC_SERVER'") +
                 DocFile("forms.txt", "IsCountrySpecific='true'") +
+                DocFile("letters.txt", "IsCountrySpecific='true'") +
+                "<PatchFile SourceType='EMBEDDED' SourceFolder='Files.Support' SourceFile='PatchLog.xsl' TargetFolder='{root}\\install\\doc' " +
+                "TargetFile='PatchLog.xsl' DeployOnlyIfFound='true' />" +
                 DocFile("user.scr", "");
             using (Machine m = UpdateTests.Installation(files: files))
             {
@@ -61,6 +64,9 @@ namespace PatchEngineTests
                 m.Write("source/doc/server.txt", "server");
                 m.Write("source/doc/forms.txt", "default forms");
                 m.Write("source/doc/en_can/forms.txt", "canadian forms");
+                m.Write("install/doc/letters.txt", "old letters", 2);
+                m.Write("source/doc/letters.txt", "letters");
+                m.Write("install/doc/PatchLog.xsl", "old log style", 2);
                 m.Write("install/doc/user.scr", "Country=en_can");
                 m.Write("source/doc/user.scr", "Country=en_can");
                 m.SetMachine("ApplicationDataDirectory", m.Dir("data"));
@@ -73,6 +79,8 @@ namespace PatchEngineTests
                 Assert.False(m.Exists("install/doc/optional.txt"));
                 Assert.False(m.Exists("install/doc/server.txt"));
                 Assert.Equal("canadian forms", m.Read("install/doc/forms.txt"));
+                Assert.Equal("letters", m.Read("install/doc/letters.txt"));
+                Assert.Contains("xsl:stylesheet", m.Read("install/doc/PatchLog.xsl"));
             }
         }
 

@@ -154,8 +154,8 @@ namespace Sage.Install.Sparrow.Libraries
         {
             // Scroll to the last lines of the log
             txtLog.SelectionStart = txtLog.Text.Length;
-            // The one millisecond sleep only yields the thread; scrolling is done by moving
-            // SelectionStart to the end.
+            txtLog.ScrollToCaret();
+            // The one millisecond sleep only yields the thread.
             System.Threading.Thread.Sleep(1);
         }
 	}
