@@ -1,8 +1,3 @@
-using Sage.Install.Sparrow.CoreObjects;
-using System.Security.Cryptography;
-using System.ServiceProcess;
-using System.Windows.Forms;
-
 namespace Sage.Install.Sparrow
 {
   /// <summary>

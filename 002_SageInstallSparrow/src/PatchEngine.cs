@@ -1,14 +1,10 @@
 using System;
-using System.Xml;
 using System.IO;
 using System.Diagnostics;
 using System.Security.Principal;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using System.ServiceProcess;
 using System.EnterpriseServices.Internal;
-
-using Microsoft.Win32;
 
 using Sage.Install.Sparrow.Libraries;
 using Sage.Install.Sparrow.CoreObjects;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 
 namespace Sage.Install.Sparrow.CoreObjects

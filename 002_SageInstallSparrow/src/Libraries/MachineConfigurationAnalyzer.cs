@@ -1,5 +1,3 @@
-using System;
-
 namespace Sage.Install.Sparrow.Libraries
 {
     /// <summary>
