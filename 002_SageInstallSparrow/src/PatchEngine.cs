@@ -235,7 +235,7 @@ namespace Sage.Install.Sparrow
 						// A false return from the external actions fails the whole update, even
 						// though all files are already deployed.
 						if (!ExternalActionManager.LaunchExternalActions(this.patch, logger, this.registry))
-							throw new ApplicationException(String.Format(Errors.ERROR_LAUNCHING_EXTERNAL_ACTION));
+							throw new ApplicationException(Errors.ERROR_LAUNCHING_EXTERNAL_ACTION);
 
 						//If we're here everything worked and completed correctly.
 						status = UPDATE_STATUS.update_succeeded;

@@ -9,10 +9,6 @@ namespace Sage.Install.Sparrow.CoreObjects
     public struct ACTION_TYPES
     {
         public const string LAUNCH_EXE = "LAUNCH_EXE";
-
-        public ACTION_TYPES(string s)
-        {
-        }
     }
 
     /// <summary>
@@ -20,13 +16,6 @@ namespace Sage.Install.Sparrow.CoreObjects
     /// </summary>
     public sealed class ExternalActionManager
     {
-        private static ACTION_TYPES oActionTypes;
-
-        static ExternalActionManager()
-        {
-            oActionTypes = new ACTION_TYPES("");
-        }
-
         /// <summary>
         /// Returns true only when every LAUNCH_EXE action in a valid machine configuration launched
         /// successfully; an exception anywhere stops the remaining actions and returns false.

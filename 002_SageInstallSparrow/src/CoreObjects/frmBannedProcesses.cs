@@ -289,9 +289,7 @@ namespace Sage.Install.Sparrow.CoreObjects
             {
                 // Required Action is placed 5 pixels under Description, whose height grows with
                 // its wrapped message.
-                var loc = new Point(15, gbDescription.Location.Y + gbDescription.Size.Height + 5);
-
-                gbRequiredAction.Location = loc;
+                gbRequiredAction.Location = new Point(15, gbDescription.Location.Y + gbDescription.Size.Height + 5);
                 // Example: with both group boxes 45 high the form becomes 242 + 45 + 45 = 332
                 // pixels.
                 Height = 242 + gbRequiredAction.Height + gbDescription.Height;

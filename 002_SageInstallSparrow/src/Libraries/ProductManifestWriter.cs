@@ -419,8 +419,6 @@ namespace Sage.Install.Sparrow.Libraries
 
                 if (1 < splitVersion.Length)
                 {
-                    // sPrecursor is never read.
-                    string sPrecursor = splitVersion[0];
                     bool bFoundMatch = false;
 
                     for (int i = 0; i < splitVersion.Length - 1; i++)
