@@ -73,7 +73,7 @@ namespace Sage.Install.Sparrow.Libraries
 			this.txtLog = new System.Windows.Forms.TextBox();
 			this.btnOk = new System.Windows.Forms.Button();
 			this.btnCancel = new System.Windows.Forms.Button();
-			this.button1 = new System.Windows.Forms.Button();
+			this.btnGoToEnd = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			// 
 			// txtLog
@@ -104,14 +104,14 @@ namespace Sage.Install.Sparrow.Libraries
 			this.btnCancel.TabIndex = 3;
 			this.btnCancel.Text = "Exit";
 			// 
-			// button1
+			// btnGoToEnd
 			// 
-			this.button1.Location = new System.Drawing.Point(128, 288);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(75, 23);
-			this.button1.TabIndex = 4;
-			this.button1.Text = "Go to end";
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.btnGoToEnd.Location = new System.Drawing.Point(128, 288);
+			this.btnGoToEnd.Name = "btnGoToEnd";
+			this.btnGoToEnd.Size = new System.Drawing.Size(75, 23);
+			this.btnGoToEnd.TabIndex = 4;
+			this.btnGoToEnd.Text = "Go to end";
+			this.btnGoToEnd.Click += new System.EventHandler(this.btnGoToEnd_Click);
 			// 
 			// frmStatusLog
 			// 
@@ -122,7 +122,7 @@ namespace Sage.Install.Sparrow.Libraries
 			this.Controls.Add(this.btnOk);
 			this.Controls.Add(this.btnCancel);
 			this.Controls.Add(this.txtLog);
-			this.Controls.Add(this.button1);
+			this.Controls.Add(this.btnGoToEnd);
 			this.Name = "frmStatusLog";
 			this.Size = new System.Drawing.Size(475, 312);
 			this.ShowIcon = false;
@@ -136,7 +136,7 @@ namespace Sage.Install.Sparrow.Libraries
 
 		private System.Windows.Forms.Button btnOk;
 		private System.Windows.Forms.Button btnCancel;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button btnGoToEnd;
 
 		/// <summary>
 		/// Closing is cancelled and the form only hidden, so the same instance and its accumulated
@@ -150,7 +150,7 @@ namespace Sage.Install.Sparrow.Libraries
 			e.Cancel = true;
 		}
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnGoToEnd_Click(object sender, EventArgs e)
         {
             // Scroll to the last lines of the log
             txtLog.SelectionStart = txtLog.Text.Length;
