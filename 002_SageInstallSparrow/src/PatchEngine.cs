@@ -420,11 +420,11 @@ namespace Sage.Install.Sparrow
 			// This function first gets the current user token, then impersonation is asked for explicitly so that 
 			// required privileges are set for a client that is already running.
 
-			IntPtr wiProxyToken = WindowsIdentity.GetCurrent().Token;
+			IntPtr currentUserToken = WindowsIdentity.GetCurrent().Token;
 			// Impersonates the process's own token on the current thread, so later work runs under
 			// an explicit impersonation of the same user.
-			WindowsIdentity wiInterAppToken = new WindowsIdentity(wiProxyToken);
-			wiInterAppToken.Impersonate();
+			WindowsIdentity currentUserIdentity = new WindowsIdentity(currentUserToken);
+			currentUserIdentity.Impersonate();
 		}
 
 		public void Finalize(UPDATE_STATUS inStatus)
